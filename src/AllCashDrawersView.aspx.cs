@@ -1,0 +1,29 @@
+namespace Welririx.Cashiering
+{
+    #region Using Directives
+
+    using System;
+
+    using Welririx.Core;
+    using Welririx.Core.Data;
+    using Welririx.Core.Properties;
+
+    #endregion
+
+    public partial class AllCashDrawersView : System.Web.UI.UserControl
+    {
+        #region Events
+
+        /// <summary>
+        /// Page Load.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+        #endregion
+    }
+}
