@@ -6,7 +6,6 @@ namespace Welririx.Cashiering
 
     using Welririx.Core;
     using Welririx.Core.Data;
-    using Welririx.Core.Properties;
 
     #endregion
 

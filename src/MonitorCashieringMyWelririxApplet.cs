@@ -4,22 +4,15 @@ namespace Welririx.Cashiering
 
     using System;
     using System.Collections.Specialized;
-    using Welririx.Common.Cashiering;
     using Welririx.Core;
     using Welririx.Core.AccessControl;
     using Welririx.Core.Business;
     using Welririx.Core.Data;
-    using Welririx.Core.Exception;
-    using Welririx.Core.Properties;
-    using Welririx.Exceptions;
 
     using Welririx.UI;
     using Welririx.UI.Web;
     using Welririx.UI.Web.Controls;
     using Welririx.UI.Web.Events;
-    using Welririx.UI.Web.Reporting.QueryBuilder;
-    using Welririx.UI.Web.Styles;
-    using Welririx.UI.Web.Tools;
 
     using Unit = System.Web.UI.WebControls.Unit;
 

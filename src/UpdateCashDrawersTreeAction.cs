@@ -3,7 +3,6 @@ using System.Collections;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.Data;
 using Welririx.Cashiering;
 using Welririx.Core.Business;
 
