@@ -193,12 +193,9 @@ namespace Welririx.UI.Web.Controls
         public DropDownItem(string text, string value, string imageUrl)
         {
             Text = text;
-            Value = value;
         }
 
         public string Text { get; private set; }
-
-        public string Value { get; private set; }
     }
 
     /// <summary>
