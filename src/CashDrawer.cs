@@ -49,7 +49,7 @@ namespace Welririx.Cashiering
 
         public CashDrawerStatus DrawerStatus
         {
-            get { return Get("DrawerStatus") == string.Empty ? CashDrawerStatus.None : (CashDrawerStatus)Enum.Parse(typeof(CashDrawerStatus), Get("DrawerStatus")); }
+            get { return GetEnum<CashDrawerStatus>("DrawerStatus"); }
         }
 
         public ICashRegister CashRegister

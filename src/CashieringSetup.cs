@@ -1,6 +1,5 @@
 namespace Welririx.Cashiering
 {
-    using System;
     using Welririx.Core.Business;
     using Welririx.UI.Web.Controls;
 
@@ -25,7 +24,7 @@ namespace Welririx.Cashiering
 
         public CashDrawerStyle CashDrawerStyle
         {
-            get { return Get("CashDrawerStyle") == string.Empty ? CashDrawerStyle.Register : (CashDrawerStyle)Enum.Parse(typeof(CashDrawerStyle), Get("CashDrawerStyle")); }
+            get { return GetEnum<CashDrawerStyle>("CashDrawerStyle"); }
         }
 
         public Result Load()

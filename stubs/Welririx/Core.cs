@@ -181,6 +181,14 @@ namespace Welririx.Core.Business
             return _row.TryGetValue(column, out value) ? value : string.Empty;
         }
 
+        /// <summary>
+        /// The column's value as a member of the enum; its first member when the column is empty.
+        /// </summary>
+        protected T GetEnum<T>(string column)
+        {
+            return Get(column) == string.Empty ? default(T) : (T)Enum.Parse(typeof(T), Get(column));
+        }
+
         protected void Set(string column, object value)
         {
             _row[column] = Convert.ToString(value, CultureInfo.InvariantCulture);
