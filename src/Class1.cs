@@ -103,8 +103,7 @@ namespace Welririx.Cashiering
 		public StringCollection GetUserThirdStateNodeIds(VisualApplet currentContext)
 		{
 			TreeSelectionState selectionState = GetSelectionState(currentContext);
-			// This returns UncheckedNodeIds, the same collection as GetUnCheckedNodeIds.
-			return (selectionState == null) ? new StringCollection() : selectionState.UncheckedNodeIds;
+			return (selectionState == null) ? new StringCollection() : selectionState.UserThirdStateNodeIds;
 		}
 		#endregion
 

@@ -32,7 +32,7 @@ namespace Welririx.Cashiering
 
         /// <summary>
         /// Has no body, so a group never shows an over-limit flag itself. Only the drawer nodes
-        /// show the error icon.
+        /// and the tree's root show the error icon.
         /// </summary>
         public void SetHasDrawersOverLimit(bool hasDrawersOver)
         {

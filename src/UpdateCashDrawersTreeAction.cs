@@ -115,7 +115,7 @@ namespace Welririx.Cashiering
                 DateTime currDate = ServerApplication.GetDateNow();
                 dateToDisplay = String.Format("{0} {1}", ServerApplication.SysConfig.FormatToShortDateString(currDate), ServerApplication.SysConfig.FormatToShortTimeString(currDate));
             }
-            res += currentContext.VContext.Page.AddCommand(new CmdSetTreeNodeIcon(treeInformation.TreeControlId, treeInformation.RootNodeId, "none"));
+            res += currentContext.VContext.Page.AddCommand(new CmdSetTreeNodeIcon(treeInformation.TreeControlId, treeInformation.RootNodeId, this.rootHasOverageAlert ? "error" : "none"));
             res += currentContext.VContext.Page.AddCommand(new CmdTreeSetNodeText(treeInformation.TreeControlId, treeInformation.RootNodeId, string.Format("Drawers (as of {0})", dateToDisplay)));
 
             return res;

@@ -2,6 +2,8 @@ namespace Welririx.Cashiering.Tests
 {
     using System.Linq;
     using Welririx.Core;
+    using Welririx.UI.Web;
+    using Welririx.UI.Web.Controls;
     using Xunit;
 
     public class MonitorCashieringTests
@@ -183,6 +185,20 @@ namespace Welririx.Cashiering.Tests
             Assert.Equal(new[] { 11, 15 }, Keys(drawers));
             drawers.LoadDrawersToMonitor(string.Empty);
             Assert.Empty(drawers);
+        }
+
+        [Fact]
+        public void TheTreeReadsEachNodeSetFromItsOwnSelectionList()
+        {
+            VisualApplet applet = new VisualApplet();
+            TreeSelectionState selection = new TreeSelectionState();
+            selection.UncheckedNodeIds.Add("CD_11");
+            selection.UserThirdStateNodeIds.Add("RG_2");
+            applet.VContext.ControlValues["trMonitorCashiering"] = selection;
+            TreeViewManager manager = new TreeViewManager("trMonitorCashiering", "Root");
+
+            Assert.Equal(new[] { "CD_11" }, manager.GetUnCheckedNodeIds(applet).Cast<string>());
+            Assert.Equal(new[] { "RG_2" }, manager.GetUserThirdStateNodeIds(applet).Cast<string>());
         }
 
         #endregion

@@ -322,6 +322,7 @@ namespace Welririx.UI.Web.Controls
             SelectedNodeIds = new StringCollection();
             CheckedNodeIds = new StringCollection();
             UncheckedNodeIds = new StringCollection();
+            UserThirdStateNodeIds = new StringCollection();
         }
 
         public string ActionNodeId { get; set; }
@@ -331,6 +332,8 @@ namespace Welririx.UI.Web.Controls
         public StringCollection CheckedNodeIds { get; private set; }
 
         public StringCollection UncheckedNodeIds { get; private set; }
+
+        public StringCollection UserThirdStateNodeIds { get; private set; }
     }
 
     /// <summary>
