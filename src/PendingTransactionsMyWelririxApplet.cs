@@ -165,33 +165,33 @@ namespace Welririx.Cashiering
             {
                 // The filter built here reads as (Status = P OR Status = S) AND (drawer key = k1
                 // OR drawer key = k2 ...). Each nested collection is joined with OR inside, and
-                // the two nests are combined at the top level of operativeWhere1.
-                DBOperativeCollection operativeWhere1, operativeWhere2, operativeWhere3;
-                operativeWhere1 = new DBOperativeCollection();
-                operativeWhere2 = new DBOperativeCollection();
-                operativeWhere3 = new DBOperativeCollection();
+                // the two nests are combined at the top level of operativeWhere.
+                DBOperativeCollection operativeWhere, drawerKeyOperatives, statusOperatives;
+                operativeWhere = new DBOperativeCollection();
+                drawerKeyOperatives = new DBOperativeCollection();
+                statusOperatives = new DBOperativeCollection();
 
                 // Two status tests go into one nest so that a transaction matches either status;
-                // adding them to operativeWhere1 directly would require both at once.
-                operativeWhere3.Add(new IDOperativeByCommonID("Cashiering",
+                // adding them to operativeWhere directly would require both at once.
+                statusOperatives.Add(new IDOperativeByCommonID("Cashiering",
                         "RegisterTransaction.Status", ComparisonOperator.EqualTo, "P"));
 
-                operativeWhere3.Add(new IDOperativeByCommonID("Cashiering",
+                statusOperatives.Add(new IDOperativeByCommonID("Cashiering",
                         "RegisterTransaction.Status", ComparisonOperator.EqualTo, "S"));
 
-                operativeWhere1.Add(new IDOpNestCollection(operativeWhere3, Concatinator.Or));
+                operativeWhere.Add(new IDOpNestCollection(statusOperatives, Concatinator.Or));
 
                 // One equality test per monitored drawer; for three drawers with keys 4, 9 and 12
                 // the drawer nest becomes key = 4 OR key = 9 OR key = 12.
                 foreach (ICashDrawerBase cashDrawer in drawers)
                 {
-                    operativeWhere2.Add(new IDOperativeByCommonID("Cashiering",
+                    drawerKeyOperatives.Add(new IDOperativeByCommonID("Cashiering",
                         "RegisterTransaction.CashDrawer.CashDrawerKey", ComparisonOperator.EqualTo, cashDrawer.CashDrawerKey));
                 }
 
-                operativeWhere1.Add(new IDOpNestCollection(operativeWhere2, Concatinator.Or));
+                operativeWhere.Add(new IDOpNestCollection(drawerKeyOperatives, Concatinator.Or));
 
-                processResult += pendingTransactions.Load(operativeWhere1);
+                processResult += pendingTransactions.Load(operativeWhere);
             }
 
             // The grid is bound even when nothing was loaded, so the column layout is always built
