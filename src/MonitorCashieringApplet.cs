@@ -303,21 +303,21 @@ namespace Welririx.Cashiering
 			return result;
 		}
 
-		private TextTemplate CreateActionLink(int hitIndex, string displayText, string welririxRule)
+		private TextTemplate CreateActionLink(int linkIndex, string displayText, string welririxRule)
 		{
 			//Create a text template for the entire line
 			TextTemplate ttLine = new TextTemplate();
-			ttLine.ID = string.Format("ttAction{0}", hitIndex);
+			ttLine.ID = string.Format("ttAction{0}", linkIndex);
 			ttLine.Template = "{0}";
 			// Each link sits 24px below the one before it, starting at 25px, e.g. index 2 is
 			// placed at 73px.
-			ttLine.Style.Add(HtmlTextWriterStyle.Top, string.Format("{0}px", (25 + (hitIndex * 24))));
+			ttLine.Style.Add(HtmlTextWriterStyle.Top, string.Format("{0}px", (25 + (linkIndex * 24))));
 			ttLine.Style.Add(HtmlTextWriterStyle.Left, "20px");
 			ttLine.Style.Add(HtmlTextWriterStyle.Position, "absolute");
 
 			//Create the label for the link
 			Label lblLink = new Label();
-			lblLink.ID = string.Format("lblAction{0}", hitIndex);
+			lblLink.ID = string.Format("lblAction{0}", linkIndex);
 			lblLink.InfoViewerEnabled = true;
 			lblLink.Text = displayText;
 			lblLink.InfoViewer = welririxRule;
@@ -467,8 +467,7 @@ namespace Welririx.Cashiering
 			CompList.Add(_monCashieringSetup, _sCashieringSetup);
 			// The drawer is added as a live instance, while the other components are added by
 			// moniker.
-			ICashDrawer _tempCD = ServerApplication.NewComponent<ICashDrawer>(CurrentUser);
-			CompList.Add(_tempCD, _sCashDrawer);
+			CompList.Add(ServerApplication.NewComponent<ICashDrawer>(CurrentUser), _sCashDrawer);
 			CompList.Add(_monCashDrawerCollection, _sCashDrawersByGroup);
 			CompList.Add(_monCashDrawerCollection, _sAvailableCashDrawers);
 
@@ -588,7 +587,7 @@ namespace Welririx.Cashiering
 
 			//Delegate the tree view actions to the manager
 			result += _TreeViewManager.InvokeTreeAction(this, 
-				new UpdateCashDrawersTree(_AvailableCashDrawers) as ITreeAction, displayDateString);
+				new UpdateCashDrawersTree(_AvailableCashDrawers), displayDateString);
 
 			//Update the All drawers view
 			result += UpdateAllDrawersView();
